@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.StyleFormatConditions;
 using torneTec.SystemDesk.ContainerManager.ContainerApi;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.Properties;

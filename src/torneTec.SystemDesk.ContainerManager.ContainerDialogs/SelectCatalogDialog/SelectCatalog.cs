@@ -627,7 +627,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
       string sourceCatalog = this.GetPathValue(this.selectedCatalogNode);
 
       //reduce and calculate new catalog name based on target container set
-      string catalogName = WorkflowManager.GetNewTargetCatalogRelativeName(Path.GetFileNameWithoutExtension(sourceCatalog), WorkflowManager.GetDefaultContainerCategory("", ContainerWorkflow.V110.ScopeEnum.LibraryPublish)) + ".ctlg";
+      string catalogName = WorkflowManager.GetNewTargetCatalogRelativeName(Path.GetFileNameWithoutExtension(sourceCatalog), WorkflowManager.GetDefaultContainerCategory("", ContainerApi.ContainerWorkflow.V110.ScopeEnum.LibraryPublish)) + ".ctlg";
       string targetContainerSet = Path.GetDirectoryName(this.GetPathValue(checkedNode));
 
       string catalog;
@@ -976,7 +976,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
 
           if (string.IsNullOrEmpty(relativeCatalogName))
           {
-            relativeCatalogName = WorkflowManager.GetNewTargetCatalogRelativeName(Path.GetFileName(this.SelectedCatalogFile), WorkflowManager.GetDefaultContainerCategory("Autosar", ContainerWorkflow.V110.ScopeEnum.LibraryPublish));
+            relativeCatalogName = WorkflowManager.GetNewTargetCatalogRelativeName(Path.GetFileName(this.SelectedCatalogFile), WorkflowManager.GetDefaultContainerCategory("Autosar", ContainerApi.ContainerWorkflow.V110.ScopeEnum.LibraryPublish));
           }
 
           this.SelectedCatalogFile = UriTools.GetAbsoluteFileName(directoryOfTarget, relativeCatalogName);

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using torneTec.SystemDesk.ContainerManager.ContainerDialogs.Util;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Foundation;
-using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerABlockWorkflowRuleset.V1;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.Properties;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.V3;
 

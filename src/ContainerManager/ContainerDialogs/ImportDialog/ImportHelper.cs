@@ -1,8 +1,6 @@
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.Enumerations;
-using torneTec.SystemDesk.ContainerManager.ContainerDialogs.Util;
 using System.Windows.Forms;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.V3;
-using torneTec.SystemDesk.ContainerManager.ContainerDialogs.MainWindow;
 using System.IO;
 using torneTec.SystemDesk.ContainerManager.ContainerApi;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Foundation;

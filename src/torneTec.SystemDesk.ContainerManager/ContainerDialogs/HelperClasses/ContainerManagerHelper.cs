@@ -231,7 +231,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.HelperClasses
 
         #region Image helpers
 
-        public static Image CreateOverlayBitmap(Image destBmp, Image bmpToOverlay, int overlayAlpha)
+        public static Image CreateOverlayBitmap(Image destBmp, Image bmpToOverlay, int overlayAlpha = 100)
         {
             Point overlayPoint = new Point(destBmp.Size.Width - bmpToOverlay.Size.Width,
                                     destBmp.Size.Height - bmpToOverlay.Size.Height);

@@ -9,7 +9,6 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
 	using DevExpress.XtraTreeList;
 	using DevExpress.XtraTreeList.Nodes;
 	using DevExpress.XtraTreeList.Menu;
-	using DevExpress.XtraTreeList.StyleFormatConditions;
 	using DevExpress.Utils.Menu;
 
 	using torneTec.SystemDesk.ContainerManager.ContainerApi;

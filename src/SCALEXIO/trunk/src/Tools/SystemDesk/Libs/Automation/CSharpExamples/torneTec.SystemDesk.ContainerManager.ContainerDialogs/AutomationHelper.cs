@@ -117,6 +117,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
                 container.CatalogFile = catalogFilePath;
 
                 container.CatalogXmlDocument.XmlFile = UriTools.GetAbsoluteFileName(dir, container.CatalogFile);
+                containerSetType.Containers.Add(container);
+                containerSetXmlDocument.WriteXmlFile();
 
                 return true;
             }
