@@ -113,6 +113,7 @@ namespace ContainerManager.Tests
             Directory.Delete(this.Root, true);
             MessagePool.Clear();
             WorkflowManager.WorkflowDefinitionFile = null;
+            Ui.ThrowFailure();
         }
     }
 }

@@ -1,0 +1,76 @@
+using System.Linq;
+using torneTec.SystemDesk.ContainerManager.ContainerApi;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.TreeListControl;
+using Xunit;
+
+namespace ContainerManager.Tests
+{
+    public class TreeEditTests
+    {
+        [Fact]
+        public void OperationCellRulesReachChildrenAndParents()
+        {
+            using (Workspace workspace = new Workspace().WithLocalAndExternal())
+            using (ImportDialog dialog = new ImportDialog(workspace.LocalSet))
+            {
+                dialog.Show();
+                dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
+                ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
+                TreeNodeBase ablock = (TreeNodeBase)tree.RootNode.Nodes[0];
+                TreeNodeBase arxml = (TreeNodeBase)ablock.Nodes[0], a2l = (TreeNodeBase)ablock.Nodes[1];
+
+                Ui.ClickCell(ablock, "syncoperation");
+                Assert.Equal(new[] { string.Empty, SyncOperationEnum.Update.ToString() }, Ui.DropDownItems(tree));
+                Ui.Choose(tree, string.Empty);
+                Assert.Equal(SyncOperationEnum.None, arxml.SyncOperation);
+                Assert.Equal(SyncOperationEnum.None, a2l.SyncOperation);
+
+                Ui.ClickCell(arxml, "syncoperation");
+                Ui.Choose(tree, string.Empty);
+                Assert.Equal(SyncOperationEnum.None, ablock.SyncOperation);
+                Ui.ClickCell(arxml, "syncoperation");
+                Ui.Choose(tree, SyncOperationEnum.Copy.ToString());
+                Assert.Equal(SyncOperationEnum.Copy, arxml.SyncOperation);
+                Assert.Equal(SyncOperationEnum.Update, ablock.SyncOperation);
+                Assert.Equal(SyncOperationEnum.None, a2l.SyncOperation);
+
+                Ui.ClickCell(tree.RootNode, "syncoperation");
+                Assert.Empty(tree.Controls);
+
+                Ui.Click(dialog, "btnOK");
+                Assert.True(System.IO.File.Exists(workspace.File("local/Swc2/Swc2.arxml")));
+                Assert.False(System.IO.File.Exists(workspace.File("local/Swc2/Swc2.a2l")));
+            }
+        }
+
+        [Fact]
+        public void CategoryCellReachesTheCatalogEntryOfACopiedFile()
+        {
+            using (Workspace workspace = new Workspace().WithLocalAndExternal())
+            using (ImportDialog dialog = new ImportDialog(workspace.LocalSet))
+            {
+                dialog.Show();
+                dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
+                ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
+                TreeNodeBase arxml = (TreeNodeBase)tree.RootNode.Nodes[0].Nodes[0];
+
+                Ui.ClickCell(arxml, "category");
+                Assert.Equal(WorkflowManager.GetValidFileCategories(".arxml", torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerWorkflow.V110.ScopeEnum.File), Ui.DropDownItems(tree));
+                Ui.Choose(tree, "Other");
+                Assert.Equal("Other", ((FileSynchronizer)arxml.Synchronizer).SourceFile.Type);
+
+                Ui.ClickCell(arxml, "syncoperation");
+                Ui.Choose(tree, string.Empty);
+                Ui.ClickCell(arxml, "category");
+                Assert.Empty(tree.Controls);
+
+                Ui.ClickCell(arxml, "syncoperation");
+                Ui.Choose(tree, SyncOperationEnum.Copy.ToString());
+                Ui.Click(dialog, "btnOK");
+                Assert.Equal("Other", Workspace.Load(workspace.File("local/Swc2.ctlg")).Ablocks[0].Files.Single(f => f.Value.EndsWith(".arxml")).Type);
+            }
+        }
+    }
+}
