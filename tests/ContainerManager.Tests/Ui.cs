@@ -17,12 +17,12 @@ namespace ContainerManager.Tests
         private static Exception failure;
 
         /// <summary>Runs the action on the next shown form of the given type, from within its modal loop.</summary>
-        public static void WhenShown<T>(Action<T> action) where T : Form
+        public static void WhenShown<T>(Action<T> action, string text = null) where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (text == null || f.Text == text));
                 if (form != null)
                 {
                     timer.Stop();
@@ -50,6 +50,12 @@ namespace ContainerManager.Tests
             {
                 throw new InvalidOperationException("A modal dialog's handler failed.", caught);
             }
+        }
+
+        /// <summary>Gets the message a message box shows (Mono draws it from a field of its form).</summary>
+        public static string MessageBoxText(Form messageBox)
+        {
+            return (string)messageBox.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(messageBox);
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
