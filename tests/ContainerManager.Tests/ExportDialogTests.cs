@@ -6,6 +6,7 @@ using DevExpress.XtraEditors;
 using torneTec.SystemDesk.ContainerManager.ContainerApi;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.V3;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDialog;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.TreeListControl;
 using Xunit;
 
@@ -43,6 +44,31 @@ namespace ContainerManager.Tests
                 Assert.True(File.Exists(workspace.File("local/Exported/MetaData/Swc2.a2l")));
                 Assert.Equal(2, Workspace.Load(targetCatalog).Ablocks[0].Files.Count);
                 Assert.Equal("Swc2", ContainerApiHelpers.FindContainer(workspace.LocalSet, null, null, "/Host/Swc2", "host-uuid"));
+            }
+        }
+
+        [Fact]
+        public void CatalogButtonReinitializesOnTheChosenTargetCatalog()
+        {
+            using (Workspace workspace = new Workspace().WithLocalAndExternal())
+            using (ExportDialog dialog = new ExportDialog(workspace.LocalSet))
+            {
+                dialog.Show();
+                Assert.True(dialog.Initialize(HostCatalog(workspace), new Uri(workspace.File("local/Swc2.ctlg")), "/Host/Swc2", "host-uuid"));
+
+                Ui.WhenShown<SelectCatalog>(chooser =>
+                {
+                    ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(chooser, "selectCatalogTreeList");
+                    Assert.True(tree.Nodes[0].Checked && tree.Nodes[0].Nodes[1].Checked);
+                    Ui.Click(chooser, "btnOK");
+                });
+                Ui.ClickEditorButton(dialog, "comboBoxEdit", "OpenFileDialog");
+
+                ContainerManagerTreeList treeList = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
+                Assert.Equal(workspace.File("local/Swc2.ctlg"), Ui.Find<ComboBoxEdit>(dialog, "comboBoxEdit").Text);
+                Assert.Equal("Swc2", treeList.RootNode.GetValue("name"));
+                Assert.Single(treeList.Nodes);
+                Assert.Equal(WorkflowManager.SupportedAutosarVersions, Ui.Find<ComboBox>(dialog, "cBxAutosarVersion").Items.Cast<string>());
             }
         }
 

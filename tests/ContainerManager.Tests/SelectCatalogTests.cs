@@ -1,8 +1,11 @@
+using System.IO;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.Foundation;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.V1;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ChangeOwnerDialog;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.Properties;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDialog;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.TreeListControl;
 using Xunit;
@@ -51,6 +54,45 @@ namespace ContainerManager.Tests
                 Assert.Equal(DialogResult.OK, chooser.ShowDialog());
                 Assert.Equal(workspace.ExternalCatalog, chooser.SelectedCatalogFile);
                 Assert.Equal(workspace.ExternalSet, chooser.SelectedContainerSetFile);
+            }
+        }
+
+        [Fact]
+        public void NewContainerSetAsksForItsOwnerAndNewCatalogIsCreated()
+        {
+            using (Workspace workspace = new Workspace())
+            using (SelectCatalog chooser = new SelectCatalog())
+            {
+                Directory.CreateDirectory(workspace.File("new"));
+                chooser.AllowContainerSetSelection = true;
+                chooser.AllowNewCatalog = true;
+                chooser.Initialize();
+                ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(chooser, "selectCatalogTreeList");
+
+                Ui.WhenShown<SelectCatalog>(form =>
+                {
+                    Ui.AnswerFileDialog("Create Container Set", workspace.File("new/New.cts"));
+                    Ui.WhenShown<ChangeOwnerForm>(owner =>
+                    {
+                        Ui.Find<TextBox>(owner, "textBoxOwner").Text = "Integrator";
+                        Ui.Click(owner, "btnOK");
+                    });
+                    Ui.ClickEditorButton(form, "comboBoxEditContainerSet", "SaveFileDialog");
+                    Assert.Equal("New.cts", tree.Nodes[0].GetValue("name"));
+                    Assert.True(tree.Nodes[0].Checked);
+                    Assert.Equal(workspace.File("new/New.cts").Replace('/', '\\'), Settings.Default.RecentUsedFiles[0]);
+
+                    Ui.AnswerFileDialog("Create Catalog", workspace.File("new/Cat.ctlg"));
+                    Ui.ClickEditorButton(form, "comboBoxEditCatalog", "SaveFileDialog");
+                    Assert.Equal("Cat", Workspace.Load(workspace.File("new/Cat.ctlg")).ShortName.Value);
+                    Ui.Click(form, "btnOK");
+                });
+
+                Assert.Equal(DialogResult.OK, chooser.ShowDialog());
+                Assert.Equal(workspace.File("new/Cat.ctlg"), chooser.SelectedCatalogFile);
+                ContainerSetXmlDocument created = new ContainerSetXmlDocument(workspace.File("new/New.cts"));
+                created.LoadXmlFile();
+                Assert.Equal("Integrator", ((ContainerSetType)created.RootElement).Owner);
             }
         }
 

@@ -58,6 +58,16 @@ namespace ContainerManager.Tests
             return (string)messageBox.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(messageBox);
         }
 
+        /// <summary>Answers the file dialog with the given title: types the file name and presses its accept button.</summary>
+        public static void AnswerFileDialog(string title, string fileName)
+        {
+            WhenShown<Form>(dialog =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                dialog.Controls.OfType<Button>().Single(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            }, title);
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();

@@ -451,6 +451,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog
             }
 
             this.FillTargetPath();
+            this.cBxAutosarVersion.Items.Clear();
             this.cBxAutosarVersion.Items.AddRange(WorkflowManager.SupportedAutosarVersions);
             this.cBxAutosarVersion.SelectedItem = WorkflowManager.DefaultAutosarVersion;
 
