@@ -27,14 +27,11 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerWorkflow.V1
             this.Rules = new WorkflowRuleList { ParentElement = this };
         }
 
-        /// <summary>Gets the name.</summary>
-        public string Name { get; }
+        internal string Name { get; }
 
-        /// <summary>Gets the file the rule set was read from.</summary>
-        public string DefinitionFile { get; }
+        internal string DefinitionFile { get; }
 
-        /// <summary>Gets the rules, in the order they are tried.</summary>
-        public WorkflowRuleList Rules { get; }
+        internal WorkflowRuleList Rules { get; }
 
         /// <inheritdoc/>
         public override string ToString()
@@ -50,8 +47,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerWorkflow.V1
     {
         private readonly List<WorkflowRule> rules = new List<WorkflowRule>();
 
-        /// <summary>Gets the number of rules.</summary>
-        public int Count
+        internal int Count
         {
             get { return this.rules.Count; }
         }
@@ -81,22 +77,19 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerWorkflow.V1
             this.PossibleSyncOperations = possibleSyncOperations;
         }
 
-        /// <summary>Gets the name.</summary>
-        public string Name { get; }
+        internal string Name { get; }
 
         /// <summary>Gets the conditions: variable name and the values it may have, separated by '|'.</summary>
-        public IDictionary<string, string> Conditions { get; }
+        internal IDictionary<string, string> Conditions { get; }
 
-        /// <summary>Gets the operation the rule gives.</summary>
-        public SyncOperationEnum DefaultSyncOperation { get; }
+        internal SyncOperationEnum DefaultSyncOperation { get; }
 
-        /// <summary>Gets the operations the user may choose.</summary>
-        public IList<SyncOperationEnum> PossibleSyncOperations { get; }
+        internal IList<SyncOperationEnum> PossibleSyncOperations { get; }
 
         /// <summary>
         /// Checks whether every condition holds for the file.
         /// </summary>
-        public bool Matches(FileSynchronizer fileSynchronizer)
+        internal bool Matches(FileSynchronizer fileSynchronizer)
         {
             return this.Conditions.All(condition => condition.Value.Split('|').Any(value => Same(fileSynchronizer.GetVariableValue(condition.Key), value.Trim())));
         }

@@ -5,7 +5,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.Messages
     /// <summary>
     /// Severity of a message in the <see cref="MessagePool"/>.
     /// </summary>
-    public enum MessageSeverity
+    internal enum MessageSeverity
     {
         Info,
         Warning,
@@ -18,20 +18,6 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.Messages
     public class MessageContext
     {
         private readonly List<KeyValuePair<MessageSeverity, string>> messages = new List<KeyValuePair<MessageSeverity, string>>();
-
-        /// <summary>
-        /// Gets the texts of all messages in this context.
-        /// </summary>
-        public IEnumerable<string> Texts
-        {
-            get
-            {
-                foreach (KeyValuePair<MessageSeverity, string> message in this.messages)
-                {
-                    yield return message.Value;
-                }
-            }
-        }
 
         /// <summary>
         /// Gets whether the context holds an error.

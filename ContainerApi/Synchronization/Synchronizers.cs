@@ -225,8 +225,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
             get { return new FileAccessor(this.targetDocument.XmlFile, null); }
         }
 
-        /// <summary>Gets what the synchronization is run for.</summary>
-        public ExecutionModeEnum ExecutionMode { get; internal set; }
+        internal ExecutionModeEnum ExecutionMode { get; set; }
 
         /// <inheritdoc/>
         public override bool IsEmpty

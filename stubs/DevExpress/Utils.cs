@@ -28,10 +28,7 @@ namespace DevExpress.Utils
     {
         public KeyShortcut(Keys key)
         {
-            this.Key = key;
         }
-
-        public Keys Key { get; }
     }
 }
 

@@ -211,7 +211,7 @@ namespace DevExpress.XtraTreeList
                     BackColor = highlighted ? SystemColors.Highlight : this.BackColor,
                     Font = this.Font
                 };
-                this.CustomDrawNodeCell?.Invoke(this, new CustomDrawNodeCellEventArgs(node, column, graphics, cell, appearance));
+                this.CustomDrawNodeCell?.Invoke(this, new CustomDrawNodeCellEventArgs(node, appearance));
                 using (Brush background = new SolidBrush(appearance.BackColor))
                 {
                     graphics.FillRectangle(background, cell);
@@ -479,20 +479,11 @@ namespace DevExpress.XtraTreeList
     /// <summary>Lets a handler change the appearance of a cell before it is drawn.</summary>
     public class CustomDrawNodeCellEventArgs : NodeEventArgs
     {
-        public CustomDrawNodeCellEventArgs(TreeListNode node, TreeListColumn column, Graphics graphics, Rectangle bounds, AppearanceObject appearance)
+        public CustomDrawNodeCellEventArgs(TreeListNode node, AppearanceObject appearance)
             : base(node)
         {
-            this.Column = column;
-            this.Graphics = graphics;
-            this.Bounds = bounds;
             this.Appearance = appearance;
         }
-
-        public TreeListColumn Column { get; }
-
-        public Graphics Graphics { get; }
-
-        public Rectangle Bounds { get; }
 
         public AppearanceObject Appearance { get; }
     }
@@ -627,11 +618,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public int Count
         {
             get { return this.nodes.Count; }
-        }
-
-        public TreeListNode this[int index]
-        {
-            get { return this.nodes[index]; }
         }
 
         internal void Add(TreeListNode node)

@@ -29,7 +29,7 @@ namespace ContainerManager.Tests
                 dialog.Show();
                 dialog.ImportLocalCatalog(workspace.LocalCatalog);
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
-                FileNode arxml = (FileNode)tree.RootNode.Nodes[0].Nodes[0];
+                FileNode arxml = (FileNode)tree.RootNode.Nodes.ElementAt(0).Nodes.ElementAt(0);
                 string file = workspace.File("local/Swc1/Swc1.arxml");
 
                 arxml.contextMenu_Click(RightClick(arxml, "Make Read-Only"), EventArgs.Empty);

@@ -33,7 +33,7 @@ namespace ContainerManager.Tests
 
                 ContainerManagerTreeList treeList = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
                 Assert.Equal(new[] { workspace.File("local/Exported/MetaData/Swc2.arxml"), workspace.File("local/Exported/MetaData/Swc2.a2l") },
-                    treeList.RootNode.Nodes[0].Nodes.Select(n => (string)n.GetValue("targetPath")));
+                    treeList.RootNode.Nodes.ElementAt(0).Nodes.Select(n => (string)n.GetValue("targetPath")));
                 Assert.Equal(WorkflowManager.SupportedAutosarVersions, Ui.Find<ComboBox>(dialog, "cBxAutosarVersion").Items.Cast<string>());
                 Assert.Equal("4.3.0", dialog.AutosarVersionForExport);
                 Assert.Equal(targetCatalog, Ui.Find<ComboBoxEdit>(dialog, "comboBoxEdit").Text);
@@ -59,7 +59,7 @@ namespace ContainerManager.Tests
                 Ui.WhenShown<SelectCatalog>(chooser =>
                 {
                     ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(chooser, "selectCatalogTreeList");
-                    Assert.True(tree.Nodes[0].Checked && tree.Nodes[0].Nodes[1].Checked);
+                    Assert.True(tree.Nodes.ElementAt(0).Checked && tree.Nodes.ElementAt(0).Nodes.ElementAt(1).Checked);
                     Ui.Click(chooser, "btnOK");
                 });
                 Ui.ClickEditorButton(dialog, "comboBoxEdit", "OpenFileDialog");

@@ -24,14 +24,14 @@ namespace ContainerManager.Tests
                 Ui.WhenShown<SelectCatalog>(chooser =>
                 {
                     ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(chooser, "selectCatalogTreeList");
-                    Ui.ClickCheckBox(tree.Nodes[0].Nodes[0]);
+                    Ui.ClickCheckBox(tree.Nodes.ElementAt(0).Nodes.ElementAt(0));
                     Ui.Click(chooser, "btnOK");
                 });
                 Ui.ClickEditorButton(dialog, "comboBoxExternalCatalog", "ExternalOpenFileDialog");
 
                 ContainerManagerTreeList treeList = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
                 Assert.Equal("Swc1", treeList.RootNode.GetValue("name"));
-                Assert.Equal(new[] { "Swc1.arxml", "Swc1.a2l" }, treeList.RootNode.Nodes[0].Nodes.Select(n => (string)n.GetValue("name")));
+                Assert.Equal(new[] { "Swc1.arxml", "Swc1.a2l" }, treeList.RootNode.Nodes.ElementAt(0).Nodes.Select(n => (string)n.GetValue("name")));
                 Assert.Equal(workspace.LocalCatalog, dialog.LocalCatalogFilePath);
                 Assert.True(Ui.Find<Button>(dialog, "btnOK").Enabled);
 
@@ -57,7 +57,7 @@ namespace ContainerManager.Tests
 
                 ContainerManagerTreeList treeList = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
                 Assert.Equal(workspace.File("local/Swc2.ctlg"), dialog.LocalCatalogFilePath);
-                TreeNodeBase arxml = (TreeNodeBase)treeList.RootNode.Nodes[0].Nodes[0];
+                TreeNodeBase arxml = (TreeNodeBase)treeList.RootNode.Nodes.ElementAt(0).Nodes.ElementAt(0);
                 Assert.Equal(SyncOperationEnum.Copy, arxml.SyncOperation);
                 Assert.Equal("AUTOSAR", arxml.GetValue("category"));
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
@@ -32,22 +33,22 @@ namespace ContainerManager.Tests
                 chooser.SelectedContainerSetFile = workspace.LocalSet;
                 chooser.Initialize();
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(chooser, "selectCatalogTreeList");
-                TreeListNode local = tree.Nodes[0], external = tree.Nodes[1];
+                TreeListNode local = tree.Nodes.ElementAt(0), external = tree.Nodes.ElementAt(1);
                 Assert.Equal(new object[] { "Local.cts", "Swc1.ctlg", "External.cts", "Swc2.ctlg" },
-                    new[] { local.GetValue("name"), local.Nodes[0].GetValue("name"), external.GetValue("name"), external.Nodes[0].GetValue("name") });
+                    new[] { local.GetValue("name"), local.Nodes.ElementAt(0).GetValue("name"), external.GetValue("name"), external.Nodes.ElementAt(0).GetValue("name") });
 
                 Ui.WhenShown<SelectCatalog>(form =>
                 {
-                    Ui.ClickCheckBox(external.Nodes[0]);
-                    Assert.True(external.Checked && external.Nodes[0].Checked);
-                    Ui.ClickCheckBox(local.Nodes[0]);
-                    Assert.True(local.Checked && local.Nodes[0].Checked);
-                    Assert.False(external.Checked || external.Nodes[0].Checked);
-                    Ui.ClickCheckBox(local.Nodes[0]);
-                    Assert.False(local.Checked || local.Nodes[0].Checked);
+                    Ui.ClickCheckBox(external.Nodes.ElementAt(0));
+                    Assert.True(external.Checked && external.Nodes.ElementAt(0).Checked);
+                    Ui.ClickCheckBox(local.Nodes.ElementAt(0));
+                    Assert.True(local.Checked && local.Nodes.ElementAt(0).Checked);
+                    Assert.False(external.Checked || external.Nodes.ElementAt(0).Checked);
+                    Ui.ClickCheckBox(local.Nodes.ElementAt(0));
+                    Assert.False(local.Checked || local.Nodes.ElementAt(0).Checked);
                     Assert.Equal(string.Empty, Ui.Find<ComboBoxEdit>(form, "comboBoxEditCatalog").Text);
                     Assert.False(Ui.Find<Button>(form, "btnOK").Enabled);
-                    Ui.ClickCheckBox(external.Nodes[0]);
+                    Ui.ClickCheckBox(external.Nodes.ElementAt(0));
                     Ui.Click(form, "btnOK");
                 });
 
@@ -78,8 +79,8 @@ namespace ContainerManager.Tests
                         Ui.Click(owner, "btnOK");
                     });
                     Ui.ClickEditorButton(form, "comboBoxEditContainerSet", "SaveFileDialog");
-                    Assert.Equal("New.cts", tree.Nodes[0].GetValue("name"));
-                    Assert.True(tree.Nodes[0].Checked);
+                    Assert.Equal("New.cts", tree.Nodes.ElementAt(0).GetValue("name"));
+                    Assert.True(tree.Nodes.ElementAt(0).Checked);
                     Assert.Equal(workspace.File("new/New.cts").Replace('/', '\\'), Settings.Default.RecentUsedFiles[0]);
 
                     Ui.AnswerFileDialog("Create Catalog", workspace.File("new/Cat.ctlg"));
@@ -108,13 +109,13 @@ namespace ContainerManager.Tests
                 chooser.Initialize();
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(chooser, "selectCatalogTreeList");
                 Assert.True(chooser.UseFixedCatalogName);
-                Assert.True(tree.Nodes[0].Checked && tree.Nodes[0].Nodes[0].Checked);
+                Assert.True(tree.Nodes.ElementAt(0).Checked && tree.Nodes.ElementAt(0).Nodes.ElementAt(0).Checked);
 
                 Ui.WhenShown<SelectCatalog>(form =>
                 {
-                    Ui.ClickCheckBox(tree.Nodes[1].Nodes[0]);
-                    Assert.False(tree.Nodes[1].Nodes[0].Checked);
-                    Assert.True(tree.Nodes[0].Nodes[0].Checked);
+                    Ui.ClickCheckBox(tree.Nodes.ElementAt(1).Nodes.ElementAt(0));
+                    Assert.False(tree.Nodes.ElementAt(1).Nodes.ElementAt(0).Checked);
+                    Assert.True(tree.Nodes.ElementAt(0).Nodes.ElementAt(0).Checked);
                     Ui.Click(form, "btnCancel");
                 });
 

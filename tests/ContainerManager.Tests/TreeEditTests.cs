@@ -18,8 +18,8 @@ namespace ContainerManager.Tests
                 dialog.Show();
                 dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
-                TreeNodeBase ablock = (TreeNodeBase)tree.RootNode.Nodes[0];
-                TreeNodeBase arxml = (TreeNodeBase)ablock.Nodes[0], a2l = (TreeNodeBase)ablock.Nodes[1];
+                TreeNodeBase ablock = (TreeNodeBase)tree.RootNode.Nodes.ElementAt(0);
+                TreeNodeBase arxml = (TreeNodeBase)ablock.Nodes.ElementAt(0), a2l = (TreeNodeBase)ablock.Nodes.ElementAt(1);
 
                 Ui.ClickCell(ablock, "syncoperation");
                 Assert.Equal(new[] { string.Empty, SyncOperationEnum.Update.ToString() }, Ui.DropDownItems(tree));
@@ -54,7 +54,7 @@ namespace ContainerManager.Tests
                 dialog.Show();
                 dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
-                TreeNodeBase arxml = (TreeNodeBase)tree.RootNode.Nodes[0].Nodes[0];
+                TreeNodeBase arxml = (TreeNodeBase)tree.RootNode.Nodes.ElementAt(0).Nodes.ElementAt(0);
 
                 Ui.ClickCell(arxml, "category");
                 Assert.Equal(WorkflowManager.GetValidFileCategories(".arxml", torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerWorkflow.V110.ScopeEnum.File), Ui.DropDownItems(tree));
