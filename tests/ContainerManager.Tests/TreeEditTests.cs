@@ -24,17 +24,19 @@ namespace ContainerManager.Tests
                 Ui.ClickCell(ablock, "syncoperation");
                 Assert.Equal(new[] { string.Empty, SyncOperationEnum.Update.ToString() }, Ui.DropDownItems(tree));
                 Ui.Choose(tree, string.Empty);
+                ablock = (TreeNodeBase)tree.RootNode.Nodes.First();
+                arxml = (TreeNodeBase)ablock.Nodes.ElementAt(0);
+                a2l = (TreeNodeBase)ablock.Nodes.ElementAt(1);
                 Assert.Equal(SyncOperationEnum.None, arxml.SyncOperation);
                 Assert.Equal(SyncOperationEnum.None, a2l.SyncOperation);
+                Assert.Equal(string.Empty, a2l.GetValue("syncoperation"));
 
                 Ui.ClickCell(arxml, "syncoperation");
-                Ui.Choose(tree, string.Empty);
-                Assert.Equal(SyncOperationEnum.None, ablock.SyncOperation);
-                Ui.ClickCell(arxml, "syncoperation");
                 Ui.Choose(tree, SyncOperationEnum.Copy.ToString());
-                Assert.Equal(SyncOperationEnum.Copy, arxml.SyncOperation);
+                ablock = (TreeNodeBase)tree.RootNode.Nodes.First();
+                Assert.Equal(SyncOperationEnum.Copy, ((TreeNodeBase)ablock.Nodes.ElementAt(0)).SyncOperation);
                 Assert.Equal(SyncOperationEnum.Update, ablock.SyncOperation);
-                Assert.Equal(SyncOperationEnum.None, a2l.SyncOperation);
+                Assert.Equal(SyncOperationEnum.None, ((TreeNodeBase)ablock.Nodes.ElementAt(1)).SyncOperation);
 
                 Ui.ClickCell(tree.RootNode, "syncoperation");
                 Assert.Empty(tree.Controls);
@@ -54,19 +56,19 @@ namespace ContainerManager.Tests
                 dialog.Show();
                 dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
-                TreeNodeBase arxml = (TreeNodeBase)tree.RootNode.Nodes.ElementAt(0).Nodes.ElementAt(0);
+                TreeNodeBase Arxml() => (TreeNodeBase)tree.RootNode.Nodes.First().Nodes.First();
 
-                Ui.ClickCell(arxml, "category");
+                Ui.ClickCell(Arxml(), "category");
                 Assert.Equal(WorkflowManager.GetValidFileCategories(".arxml", torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerWorkflow.V110.ScopeEnum.File), Ui.DropDownItems(tree));
                 Ui.Choose(tree, "Other");
-                Assert.Equal("Other", ((FileSynchronizer)arxml.Synchronizer).SourceFile.Type);
+                Assert.Equal("Other", ((FileSynchronizer)Arxml().Synchronizer).SourceFile.Type);
 
-                Ui.ClickCell(arxml, "syncoperation");
+                Ui.ClickCell(Arxml(), "syncoperation");
                 Ui.Choose(tree, string.Empty);
-                Ui.ClickCell(arxml, "category");
+                Ui.ClickCell(Arxml(), "category");
                 Assert.Empty(tree.Controls);
 
-                Ui.ClickCell(arxml, "syncoperation");
+                Ui.ClickCell(Arxml(), "syncoperation");
                 Ui.Choose(tree, SyncOperationEnum.Copy.ToString());
                 Ui.Click(dialog, "btnOK");
                 Assert.Equal("Other", Workspace.Load(workspace.File("local/Swc2.ctlg")).Ablocks[0].Files.Single(f => f.Value.EndsWith(".arxml")).Type);

@@ -490,6 +490,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog
             }
 
             ExportDialog.ExportDialog.MayChangeCategory(e);
+            ExportDialog.ExportDialog.Refresh(importExportTreeList.RootNode.Synchronizer, importExportTreeList);
         }
 
         private void btnOK_Click(object sender, EventArgs e)
