@@ -493,7 +493,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
             get { return this.TargetCatalog != null; }
         }
 
-        internal void BuildChildren()
+        private void BuildChildren()
         {
             this.Children.Clear();
             IEnumerable<Ablock> sourceAblocks = this.SourceCatalog == null ? Enumerable.Empty<Ablock>() : this.SourceCatalog.Ablocks;
