@@ -9,14 +9,20 @@ namespace ContainerManager.Tests
 {
     public class TreeEditTests
     {
+        private static ImportDialog ImportExternal(Workspace workspace)
+        {
+            ImportDialog dialog = new ImportDialog(workspace.LocalSet);
+            dialog.Show();
+            dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
+            return dialog;
+        }
+
         [Fact]
         public void OperationCellRulesReachChildrenAndParents()
         {
             using (Workspace workspace = new Workspace().WithLocalAndExternal())
-            using (ImportDialog dialog = new ImportDialog(workspace.LocalSet))
+            using (ImportDialog dialog = ImportExternal(workspace))
             {
-                dialog.Show();
-                dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
                 TreeNodeBase ablock = (TreeNodeBase)tree.RootNode.Nodes.ElementAt(0);
                 TreeNodeBase arxml = (TreeNodeBase)ablock.Nodes.ElementAt(0), a2l = (TreeNodeBase)ablock.Nodes.ElementAt(1);
@@ -51,10 +57,8 @@ namespace ContainerManager.Tests
         public void CategoryCellReachesTheCatalogEntryOfACopiedFile()
         {
             using (Workspace workspace = new Workspace().WithLocalAndExternal())
-            using (ImportDialog dialog = new ImportDialog(workspace.LocalSet))
+            using (ImportDialog dialog = ImportExternal(workspace))
             {
-                dialog.Show();
-                dialog.ImportExternalCatalog(workspace.ExternalSet, workspace.ExternalCatalog);
                 ContainerManagerTreeList tree = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
                 TreeNodeBase Arxml() => (TreeNodeBase)tree.RootNode.Nodes.First().Nodes.First();
 
