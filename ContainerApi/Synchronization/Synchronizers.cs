@@ -262,6 +262,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
         /// </summary>
         public void InsertAssociatedContainerSetInTargetContainerSet(string containerSetFile)
         {
+            this.ExecutionMode = ExecutionModeEnum.ImportAndExportAndSynchronization;
             ContainerSetType target = this.TargetContainerSet;
             if (target == null || string.IsNullOrEmpty(containerSetFile))
             {
@@ -274,8 +275,6 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
                 target.AssociatedContainerSets.Add(relative);
                 this.TargetChanged = true;
             }
-
-            this.ExecutionMode = ExecutionModeEnum.ImportAndExportAndSynchronization;
         }
 
         /// <summary>

@@ -44,6 +44,22 @@ namespace ContainerManager.Tests
         }
 
         [Fact]
+        public void AutomationImportOfAnExternalCatalogWithoutItsSetCopiesItIntoTheLocalSet()
+        {
+            using (Workspace workspace = new Workspace().WithLocalAndExternal())
+            {
+                AutomationImport import = new AutomationImport(workspace.LocalSet);
+                import.ImportExternalCatalog(null, workspace.ExternalCatalog);
+                Assert.True(import.SynchronizeImport(null, workspace.ExternalCatalog));
+
+                Assert.Equal(new[] { workspace.File("local/Swc2/Swc2.arxml") }, import.UpdatedAutosarFiles);
+                Assert.Equal("<AUTOSAR>Swc2 v2</AUTOSAR>", File.ReadAllText(workspace.File("local/Swc2/Swc2.arxml")));
+                Assert.Equal(2, Workspace.Load(workspace.File("local/Swc2.ctlg")).Ablocks[0].Files.Count);
+                Assert.Empty(ContainerApiHelpers.GetAssociatedContainerSetFiles(workspace.LocalSet));
+            }
+        }
+
+        [Fact]
         public void AutomationImportOfAMissingCatalogFiresTheEventAndFails()
         {
             using (Workspace workspace = new Workspace().WithLocalAndExternal())
