@@ -668,7 +668,10 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
             get { return this.Accessor(this.targetFile, this.Catalog.TargetDirectory, this.Catalog.TargetCatalogFileAccessor); }
         }
 
-        /// <summary>Gets where a new target file is written: the source's path relative to the target catalog.</summary>
+        /// <summary>
+        /// Gets where a new target file is written: the source's path relative to the target catalog,
+        /// or, for a catalog in memory, container/a-block/file name beside the target catalog.
+        /// </summary>
         public FileAccessor NewTargetFileAccessor
         {
             get
@@ -678,10 +681,11 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
                     return this.TargetFileAccessor;
                 }
 
+                string containerName = this.Catalog.TargetCatalogFileAccessor.ContainerName;
                 string relative = Path.IsPathRooted(this.sourceFile.Value)
-                    ? Path.Combine(this.AblockSynchronizer.SourceAblock.ShortName.Value, Path.GetFileName(this.sourceFile.Value))
+                    ? Path.Combine(containerName, this.AblockSynchronizer.SourceAblock.ShortName.Value, Path.GetFileName(this.sourceFile.Value))
                     : this.sourceFile.Value;
-                return new FileAccessor(UriTools.GetAbsoluteFileName(this.Catalog.TargetDirectory, relative), this.Catalog.TargetCatalogFileAccessor.ContainerName);
+                return new FileAccessor(UriTools.GetAbsoluteFileName(this.Catalog.TargetDirectory, relative), containerName);
             }
         }
 

@@ -89,10 +89,33 @@ namespace ContainerManager.Tests
                 Assert.True(export.Initialize(catalog, new Uri(targetCatalog), "/Host/Swc2", "host-uuid"));
                 Assert.True(export.SynchronizeExport());
 
-                Assert.Equal(new[] { workspace.File("export/MetaData/Swc2.arxml") }, export.UpdatedAutosarFiles);
-                Assert.Equal(new[] { workspace.File("export/MetaData/Swc2.a2l") }, export.UpdatedA2LFiles);
+                Assert.Equal(new[] { workspace.File("export/Swc2/MetaData/Swc2.arxml") }, export.UpdatedAutosarFiles);
+                Assert.Equal(new[] { workspace.File("export/Swc2/MetaData/Swc2.a2l") }, export.UpdatedA2LFiles);
                 Assert.Equal(2, Workspace.Load(targetCatalog).Ablocks[0].Files.Count);
                 Assert.Equal("Swc2", ContainerApiHelpers.FindContainer(targetSet, null, null, "/Host/Swc2", "host-uuid"));
+            }
+        }
+
+        [Fact]
+        public void AutomationExportOfTwoCatalogsWithTheSameFileNamesKeepsEachContainersFile()
+        {
+            using (Workspace workspace = new Workspace())
+            {
+                string targetSet = workspace.File("out/Set.cts");
+                foreach (string name in new[] { "SwcA", "SwcB" })
+                {
+                    workspace.Write("host" + name + "/MetaData/Types.arxml", "<AUTOSAR>" + name + "</AUTOSAR>");
+                    Catalog catalog = Workspace.Load(workspace.WriteCatalog("host" + name + "/" + name + ".ctlg", name, Guid.NewGuid().ToString(), "MetaData/Types.arxml"));
+                    catalog.Ablocks[0].Files[0].Value = workspace.File("host" + name + "/MetaData/Types.arxml");
+                    AutomationExport export = new AutomationExport(targetSet, workspace.File("out/" + name + ".ctlg"));
+                    Assert.True(export.GenerateRequiredFiles() && export.Initialize(catalog, new Uri(workspace.File("out/" + name + ".ctlg")), "/Host/" + name, catalog.S) && export.SynchronizeExport());
+                }
+
+                foreach (string name in new[] { "SwcA", "SwcB" })
+                {
+                    string entry = Workspace.Load(workspace.File("out/" + name + ".ctlg")).Ablocks[0].Files[0].Value;
+                    Assert.Equal("<AUTOSAR>" + name + "</AUTOSAR>", File.ReadAllText(Path.Combine(workspace.File("out"), entry)));
+                }
             }
         }
 

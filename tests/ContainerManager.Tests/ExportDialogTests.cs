@@ -32,7 +32,7 @@ namespace ContainerManager.Tests
                 Assert.True(dialog.Initialize(HostCatalog(workspace), new Uri(targetCatalog), "/Host/Swc2", "host-uuid"));
 
                 ContainerManagerTreeList treeList = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
-                Assert.Equal(new[] { workspace.File("local/Exported/MetaData/Swc2.arxml"), workspace.File("local/Exported/MetaData/Swc2.a2l") },
+                Assert.Equal(new[] { workspace.File("local/Exported/Swc2/MetaData/Swc2.arxml"), workspace.File("local/Exported/Swc2/MetaData/Swc2.a2l") },
                     treeList.RootNode.Nodes.ElementAt(0).Nodes.Select(n => (string)n.GetValue("targetPath")));
                 Assert.Equal(WorkflowManager.SupportedAutosarVersions, Ui.Find<ComboBox>(dialog, "cBxAutosarVersion").Items.Cast<string>());
                 Assert.Equal("4.3.0", dialog.AutosarVersionForExport);
@@ -40,8 +40,8 @@ namespace ContainerManager.Tests
 
                 Ui.Click(dialog, "btnOK");
 
-                Assert.Equal(new[] { workspace.File("local/Exported/MetaData/Swc2.arxml") }, dialog.UpdatedAutosarFiles);
-                Assert.True(File.Exists(workspace.File("local/Exported/MetaData/Swc2.a2l")));
+                Assert.Equal(new[] { workspace.File("local/Exported/Swc2/MetaData/Swc2.arxml") }, dialog.UpdatedAutosarFiles);
+                Assert.True(File.Exists(workspace.File("local/Exported/Swc2/MetaData/Swc2.a2l")));
                 Assert.Equal(2, Workspace.Load(targetCatalog).Ablocks[0].Files.Count);
                 Assert.Equal("Swc2", ContainerApiHelpers.FindContainer(workspace.LocalSet, null, null, "/Host/Swc2", "host-uuid"));
             }
@@ -84,7 +84,7 @@ namespace ContainerManager.Tests
 
                 Ui.Click(dialog, "btnOK");
 
-                Assert.Equal(new[] { workspace.File("local/MetaData/Swc2.a2l") }, dialog.UpdatedA2LFiles);
+                Assert.Equal(new[] { workspace.File("local/Swc2/MetaData/Swc2.a2l") }, dialog.UpdatedA2LFiles);
                 Assert.Equal("Swc2", Workspace.Load(workspace.File("local/Swc2.ctlg")).ShortName.Value);
             }
         }

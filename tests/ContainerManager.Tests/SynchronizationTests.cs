@@ -85,10 +85,10 @@ namespace ContainerManager.Tests
                 controller.Synchronize();
                 controller.WriteTargetContainerSetAndTargetCatalogs();
 
-                string copied = workspace.File("local/Host/Model/Swc2.arxml");
+                string copied = workspace.File("local/Host/Host/Model/Swc2.arxml");
                 Assert.Equal(new[] { copied }, controller.UpdatedAutosarFiles);
                 Assert.True(System.IO.File.Exists(copied));
-                Assert.Equal("Model/Swc2.arxml", Workspace.Load(workspace.File("local/Host/Host.ctlg")).Ablocks[0].Files[0].Value.Replace('\\', '/'));
+                Assert.Equal("Host/Model/Swc2.arxml", Workspace.Load(workspace.File("local/Host/Host.ctlg")).Ablocks[0].Files[0].Value.Replace('\\', '/'));
                 Assert.Equal("Host", ContainerApiHelpers.FindContainer(workspace.LocalSet, null, null, "/Host", "host-uuid"));
             }
         }
