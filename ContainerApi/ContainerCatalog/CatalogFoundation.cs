@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Xml.Linq;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.V3;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.XmlDocs;
@@ -50,6 +51,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Fou
     /// </summary>
     public class ContainerCatalogXmlDocument : XmlDocumentBase
     {
+        private string entryDirectory;
+
         /// <summary>
         /// Initializes a new document without a file.
         /// </summary>
@@ -82,6 +85,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Fou
                 return;
             }
 
+            this.entryDirectory = Path.GetDirectoryName(Path.GetFullPath(this.XmlFile));
             Catalog catalog = new Catalog();
             catalog.S = Attribute(root, "uuid");
             catalog.ShortName = new ShortName { Value = Attribute(root, "shortName") };
@@ -103,11 +107,12 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Fou
         }
 
         /// <summary>
-        /// Writes the catalog to <see cref="XmlDocumentBase.XmlFile"/>.
+        /// Writes the catalog to <see cref="XmlDocumentBase.XmlFile"/>; entries read from another folder are written relative to the new one.
         /// </summary>
         public void WriteXmlFile()
         {
             Catalog catalog = (Catalog)this.RootElement;
+            string directory = string.IsNullOrEmpty(this.XmlFile) ? null : Path.GetDirectoryName(Path.GetFullPath(this.XmlFile));
             XElement root = new XElement("Catalog",
                 new XAttribute("uuid", catalog.S ?? string.Empty),
                 new XAttribute("shortName", catalog.ShortName == null ? string.Empty : catalog.ShortName.Value ?? string.Empty),
@@ -119,12 +124,18 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Fou
                 XElement ablockElement = new XElement("Ablock", new XAttribute("shortName", ablock.ShortName.Value));
                 foreach (FileEntry file in ablock.Files)
                 {
+                    if (this.entryDirectory != null && !Path.IsPathRooted(file.Value))
+                    {
+                        file.Value = UriTools.GetRelativeFileName(directory, UriTools.GetAbsoluteFileName(this.entryDirectory, file.Value));
+                    }
+
                     ablockElement.Add(new XElement("File", new XAttribute("type", file.Type ?? string.Empty), file.Value));
                 }
 
                 root.Add(ablockElement);
             }
 
+            this.entryDirectory = directory;
             this.SaveRoot(root);
         }
     }

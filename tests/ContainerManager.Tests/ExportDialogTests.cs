@@ -48,6 +48,24 @@ namespace ContainerManager.Tests
         }
 
         [Fact]
+        public void OkOnACatalogOfTheSetMovedToAnotherFolderKeepsItsEntriesNamingTheSameFiles()
+        {
+            using (Workspace workspace = new Workspace().WithLocalAndExternal())
+            using (ExportDialog dialog = new ExportDialog(workspace.LocalSet))
+            {
+                Catalog catalog = Workspace.Load(workspace.LocalCatalog);
+                catalog.Ablocks[0].Files.ForEach(f => f.Value = workspace.File("local/" + f.Value));
+                string targetCatalog = workspace.File("local/Exported/Swc1.ctlg");
+                Assert.True(dialog.Initialize(catalog, new Uri(targetCatalog), "/Host/Swc1", catalog.S));
+
+                dialog.btnOK_Click(null, EventArgs.Empty);
+
+                Assert.Equal(new[] { workspace.File("local/Swc1/Swc1.arxml"), workspace.File("local/Swc1/Swc1.a2l") },
+                    Workspace.Load(targetCatalog).Ablocks[0].Files.Select(f => UriTools.GetAbsoluteFileName(workspace.File("local/Exported"), f.Value)));
+            }
+        }
+
+        [Fact]
         public void CatalogButtonReinitializesOnTheChosenTargetCatalog()
         {
             using (Workspace workspace = new Workspace().WithLocalAndExternal())
