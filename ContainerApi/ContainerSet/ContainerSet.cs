@@ -186,7 +186,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.Foundat
         }
 
         /// <summary>
-        /// Writes the container set; each container's catalog path is stored relative to the set's folder.
+        /// Writes the container set; each container's catalog path is stored relative to the set's folder,
+        /// and a container without a name or UUID takes those of its catalog.
         /// </summary>
         public void WriteXmlFile()
         {
@@ -198,6 +199,17 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.Foundat
                 if (!string.IsNullOrEmpty(container.CatalogXmlDocument.XmlFile))
                 {
                     container.CatalogFile = UriTools.GetRelativeFileName(directory, container.CatalogXmlDocument.XmlFile);
+                }
+
+                if (string.IsNullOrEmpty(container.Name) && string.IsNullOrEmpty(container.Uuid) && container.Catalog == null && File.Exists(container.CatalogXmlDocument.XmlFile))
+                {
+                    container.CatalogXmlDocument.LoadXmlFile();
+                }
+
+                if (container.Catalog != null)
+                {
+                    container.Name = string.IsNullOrEmpty(container.Name) ? container.Catalog.ShortName.Value : container.Name;
+                    container.Uuid = string.IsNullOrEmpty(container.Uuid) ? container.Catalog.S : container.Uuid;
                 }
 
                 root.Add(new XElement("Container",

@@ -152,6 +152,13 @@ namespace ContainerManager.Tests
                 document.ReadContainerSetXmlFile();
                 Container container = Assert.Single(((ContainerSetType)document.RootElement).Containers);
                 Assert.Equal("Cat", container.Catalog.ShortName.Value);
+
+                AutomationImport import = new AutomationImport(set);
+                Assert.True(import.ImportLocalCatalog(catalog) && import.SynchronizeImport(null, catalog));
+                document.ReadContainerSetXmlFile();
+                container = Assert.Single(((ContainerSetType)document.RootElement).Containers);
+                Assert.Equal("Cat", container.Name);
+                Assert.Equal(written.S, container.Uuid);
                 Assert.False(AutomationHelper.AssociateContainerSetAndCatalog(workspace.File("none/None.cts"), "Cat.ctlg"));
             }
         }
