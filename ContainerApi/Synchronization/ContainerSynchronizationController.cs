@@ -109,7 +109,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
         }
 
         /// <summary>
-        /// Writes every changed target catalog and the target container set.
+        /// Writes every changed target catalog and the target container set, unless it is virtual.
         /// </summary>
         public void WriteTargetContainerSetAndTargetCatalogs()
         {
@@ -139,7 +139,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
                 }
             }
 
-            if (set.TargetChanged)
+            if (set.TargetChanged && !string.IsNullOrEmpty(set.TargetContainerSetXmlDocument.XmlFile))
             {
                 set.TargetContainerSetXmlDocument.WriteXmlFile();
                 set.TargetChanged = false;
@@ -173,8 +173,16 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
             sourceSet.Containers.Add(source);
             set.SourceContainerSetXmlDocument.RootElement = sourceSet;
 
+            // An empty set path means a virtual target set: a set without a file, for the given catalog alone.
             set.TargetContainerSetXmlDocument.XmlFile = string.IsNullOrEmpty(containerSetFile) ? containerSetFile : Path.GetFullPath(containerSetFile);
-            set.TargetContainerSetXmlDocument.LoadXmlFile();
+            if (string.IsNullOrEmpty(containerSetFile))
+            {
+                set.TargetContainerSetXmlDocument.RootElement = new ContainerSetType();
+            }
+            else
+            {
+                set.TargetContainerSetXmlDocument.LoadXmlFile();
+            }
             ContainerSetType targetSet = set.TargetContainerSet;
             if (targetSet == null)
             {

@@ -6,6 +6,7 @@ using DevExpress.XtraEditors;
 using torneTec.SystemDesk.ContainerManager.ContainerApi;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.V3;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog;
+using torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDialog;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.TreeListControl;
 using Xunit;
@@ -62,6 +63,25 @@ namespace ContainerManager.Tests
 
                 Assert.Equal(new[] { workspace.File("local/Swc1/Swc1.arxml"), workspace.File("local/Swc1/Swc1.a2l") },
                     Workspace.Load(targetCatalog).Ablocks[0].Files.Select(f => UriTools.GetAbsoluteFileName(workspace.File("local/Exported"), f.Value)));
+            }
+        }
+
+        [Fact]
+        public void OkWithoutATargetSetWritesTheCatalogAndItsFilesButNoSet()
+        {
+            using (Workspace workspace = new Workspace().WithLocalAndExternal())
+            using (ExportDialog dialog = new ExportDialog(null))
+            {
+                string targetCatalog = workspace.File("lone/Swc2.ctlg");
+                Assert.True(dialog.Initialize(HostCatalog(workspace), new Uri(targetCatalog), "/Host/Swc2", "host-uuid"));
+                ContainerManagerTreeList treeList = Ui.Find<ContainerManagerTreeList>(dialog, "importExportTreeList");
+                Assert.All(treeList.RootNode.Nodes.ElementAt(0).Nodes, n => Assert.Equal(SyncOperationEnum.Copy, ((FileSynchronizer)((TreeNodeBase)n).Synchronizer).SyncOperation));
+
+                dialog.btnOK_Click(null, EventArgs.Empty);
+
+                Assert.Equal(new[] { workspace.File("lone/Swc2/MetaData/Swc2.arxml"), workspace.File("lone/Swc2/MetaData/Swc2.a2l") },
+                    Workspace.Load(targetCatalog).Ablocks[0].Files.Select(f => UriTools.GetAbsoluteFileName(workspace.File("lone"), f.Value)).Where(File.Exists));
+                Assert.Empty(Directory.GetFiles(workspace.Root, "*.cts", SearchOption.AllDirectories).Except(new[] { workspace.LocalSet, workspace.ExternalSet }));
             }
         }
 
