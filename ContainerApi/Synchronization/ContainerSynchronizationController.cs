@@ -183,6 +183,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
             {
                 set.TargetContainerSetXmlDocument.LoadXmlFile();
             }
+
             ContainerSetType targetSet = set.TargetContainerSet;
             if (targetSet == null)
             {
