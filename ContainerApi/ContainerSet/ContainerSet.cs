@@ -187,7 +187,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.Foundat
 
         /// <summary>
         /// Writes the container set; each container's catalog path is stored relative to the set's folder,
-        /// and a container without a name or UUID takes those of its catalog.
+        /// and a container without a name and UUID takes those of its catalog.
         /// </summary>
         public void WriteXmlFile()
         {
@@ -201,15 +201,15 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.Foundat
                     container.CatalogFile = UriTools.GetRelativeFileName(directory, container.CatalogXmlDocument.XmlFile);
                 }
 
-                if (string.IsNullOrEmpty(container.Name) && string.IsNullOrEmpty(container.Uuid) && container.Catalog == null && File.Exists(container.CatalogXmlDocument.XmlFile))
+                if (string.IsNullOrEmpty(container.Name) && string.IsNullOrEmpty(container.Uuid))
                 {
-                    container.CatalogXmlDocument.LoadXmlFile();
-                }
+                    if (container.Catalog == null && File.Exists(container.CatalogXmlDocument.XmlFile))
+                    {
+                        container.CatalogXmlDocument.LoadXmlFile();
+                    }
 
-                if (container.Catalog != null)
-                {
-                    container.Name = string.IsNullOrEmpty(container.Name) ? container.Catalog.ShortName.Value : container.Name;
-                    container.Uuid = string.IsNullOrEmpty(container.Uuid) ? container.Catalog.S : container.Uuid;
+                    container.Name = container.Catalog?.ShortName.Value;
+                    container.Uuid = container.Catalog?.S;
                 }
 
                 root.Add(new XElement("Container",

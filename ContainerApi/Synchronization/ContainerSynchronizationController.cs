@@ -174,13 +174,13 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
             set.SourceContainerSetXmlDocument.RootElement = sourceSet;
 
             // An empty set path means a virtual target set: a set without a file, for the given catalog alone.
-            set.TargetContainerSetXmlDocument.XmlFile = string.IsNullOrEmpty(containerSetFile) ? containerSetFile : Path.GetFullPath(containerSetFile);
             if (string.IsNullOrEmpty(containerSetFile))
             {
                 set.TargetContainerSetXmlDocument.RootElement = new ContainerSetType();
             }
             else
             {
+                set.TargetContainerSetXmlDocument.XmlFile = Path.GetFullPath(containerSetFile);
                 set.TargetContainerSetXmlDocument.LoadXmlFile();
             }
 
