@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using DevExpress.XtraTreeList;
 using torneTec.SystemDesk.ContainerManager.ContainerApi;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses;
@@ -43,6 +47,14 @@ namespace ContainerManager.Tests
                 Assert.Equal(SyncOperationEnum.Copy, ((TreeNodeBase)ablock.Nodes.ElementAt(0)).SyncOperation);
                 Assert.Equal(SyncOperationEnum.Update, ablock.SyncOperation);
                 Assert.Equal(SyncOperationEnum.None, ((TreeNodeBase)ablock.Nodes.ElementAt(1)).SyncOperation);
+
+                List<object> nodes = new List<object>();
+                tree.NodesIterator.DoOperation(nodes.Add);
+                foreach (string treeListEvent in new[] { "CustomDrawNodeImages", "CustomNodeCellEdit", "ShowingEditor", "CustomDrawNodeCell" })
+                {
+                    Delegate handlers = (Delegate)typeof(TreeList).GetField(treeListEvent, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tree);
+                    Assert.All(handlers.GetInvocationList(), handler => Assert.Contains(handler.Target, nodes));
+                }
 
                 Ui.ClickCell(tree.RootNode, "syncoperation");
                 Assert.Empty(tree.Controls);

@@ -141,6 +141,16 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
 
         public abstract void Initialize(ISynchronizer synchronizer);
 
+        /// <summary>
+        /// Detaches the node's handlers from the tree list events, once the node is removed from the tree list.
+        /// </summary>
+        public virtual void DetachTreeListEvents()
+        {
+            this.TreeList.CustomDrawNodeImages -= new CustomDrawNodeImagesEventHandler(TreeList_CustomDrawNodeImages);
+            this.TreeList.CustomNodeCellEdit -= new GetCustomNodeCellEditEventHandler(node_CustomNodeCellEdit);
+            this.TreeList.ShowingEditor -= new CancelEventHandler(node_ShowingEditor);
+        }
+
         #endregion
 
         #region TreeList CustomNodeCellEdit

@@ -149,6 +149,15 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.TreeListControl
             return rootNode;
         }
 
+        /// <summary>
+        /// Removes all nodes and detaches their handlers from the tree list events.
+        /// </summary>
+        public new void ClearNodes()
+        {
+            this.NodesIterator.DoOperation(node => (node as TreeNodeBase)?.DetachTreeListEvents());
+            base.ClearNodes();
+        }
+
         protected override TreeListNode CreateNode(int nodeId, TreeListNodes owner, object tag)
         {
             if (tag== typeof(ContainerNode))

@@ -152,6 +152,12 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
             return null;
         }
 
+        public override void DetachTreeListEvents()
+        {
+            this.TreeList.CustomDrawNodeCell -= TreeList_CustomDrawNodeCell;
+            base.DetachTreeListEvents();
+        }
+
         public override void TreeList_CustomDrawNodeImages(object sender, CustomDrawNodeImagesEventArgs e)
         {
             if (e.Node != this)
