@@ -57,8 +57,8 @@ namespace ContainerDialogsExample
                         dialog.OnErrorInMessagePoolOccured += (s, e) => Console.WriteLine("error in message pool");
                         Catalog catalog = LoadHostCatalog(Arg(2));
                         bool initialized = args.Length > 3
-                            ? dialog.Initialize(catalog, new Uri(Arg(3)), "/Host/" + catalog.ShortName.Value, catalog.S)
-                            : dialog.Initialize(catalog, "/Host/" + catalog.ShortName.Value, catalog.S);
+                            ? dialog.Initialize(catalog, new Uri(Arg(3)), "/Host/" + catalog.ShortName.Value, catalog.Uuid)
+                            : dialog.Initialize(catalog, "/Host/" + catalog.ShortName.Value, catalog.Uuid);
                         Console.WriteLine("initialized: " + initialized);
                         Console.WriteLine("result: " + dialog.ShowDialog());
                         Print("target catalog", dialog.CatalogUri == null ? null : dialog.CatalogUri.LocalPath);
@@ -105,7 +105,7 @@ namespace ContainerDialogsExample
                     export.OnErrorInMessagePoolOccured += (s, e) => Console.WriteLine("error in message pool");
                     Catalog hostCatalog = LoadHostCatalog(Arg(2));
                     bool exported = hostCatalog != null && export.GenerateRequiredFiles()
-                        && export.Initialize(hostCatalog, new Uri(Arg(3)), "/Host/" + hostCatalog.ShortName.Value, hostCatalog.S)
+                        && export.Initialize(hostCatalog, new Uri(Arg(3)), "/Host/" + hostCatalog.ShortName.Value, hostCatalog.Uuid)
                         && export.SynchronizeExport();
                     Console.WriteLine("exported: " + exported);
                     PrintUpdated(exported ? export.UpdatedAutosarFiles : null, exported ? export.UpdatedA2LFiles : null);

@@ -21,7 +21,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Fou
         /// <summary>
         /// Gets or sets the UUID of the element.
         /// </summary>
-        public string S { get; set; } = Guid.NewGuid().ToString();
+        public string Uuid { get; set; } = Guid.NewGuid().ToString();
     }
 
     /// <summary>
@@ -87,7 +87,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Fou
 
             this.entryDirectory = Path.GetDirectoryName(Path.GetFullPath(this.XmlFile));
             Catalog catalog = new Catalog();
-            catalog.S = Attribute(root, "uuid");
+            catalog.Uuid = Attribute(root, "uuid");
             catalog.ShortName = new ShortName { Value = Attribute(root, "shortName") };
             catalog.Category = new Category { Value = Attribute(root, "category") };
             catalog.Creator = Attribute(root, "creator");
@@ -114,7 +114,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Fou
             Catalog catalog = (Catalog)this.RootElement;
             string directory = string.IsNullOrEmpty(this.XmlFile) ? null : Path.GetDirectoryName(Path.GetFullPath(this.XmlFile));
             XElement root = new XElement("Catalog",
-                new XAttribute("uuid", catalog.S ?? string.Empty),
+                new XAttribute("uuid", catalog.Uuid ?? string.Empty),
                 new XAttribute("shortName", catalog.ShortName == null ? string.Empty : catalog.ShortName.Value ?? string.Empty),
                 new XAttribute("category", catalog.Category == null ? string.Empty : catalog.Category.Value ?? string.Empty),
                 new XAttribute("creator", catalog.Creator ?? string.Empty),

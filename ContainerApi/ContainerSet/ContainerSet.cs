@@ -209,7 +209,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerSet.Foundat
                     }
 
                     container.Name = container.Catalog?.ShortName.Value;
-                    container.Uuid = container.Catalog?.S;
+                    container.Uuid = container.Catalog?.Uuid;
                 }
 
                 root.Add(new XElement("Container",

@@ -82,7 +82,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
                 {
                     catalog.TargetCatalogXmlDocument.RootElement = new Catalog
                     {
-                        S = source.S,
+                        Uuid = source.Uuid,
                         ShortName = new ShortName { Value = source.ShortName.Value },
                         Category = new Category { Value = source.Category.Value },
                         Creator = source.Creator,
@@ -159,7 +159,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
             Container source = new Container
             {
                 Name = catalog.ShortName.Value,
-                Uuid = catalog.S,
+                Uuid = catalog.Uuid,
                 AssociatedElementPath = associatedElementPath,
                 AssociatedElementUuid = associatedElementUuid
             };

@@ -68,9 +68,9 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog
             if (containerSet != null)
             {
                //Find Container or Container with ShortName 
-                var localContainer = (containerSet).FindContainer(
+                var localContainer = containerSet.FindContainer(
                     externalCatalog.ShortName.Value, 
-                    ((CatalogObject)externalCatalog).S, 
+                    externalCatalog.Uuid, 
                     null,
                     null);
 

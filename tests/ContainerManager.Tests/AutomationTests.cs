@@ -108,7 +108,7 @@ namespace ContainerManager.Tests
                     Catalog catalog = Workspace.Load(workspace.WriteCatalog("host" + name + "/" + name + ".ctlg", name, Guid.NewGuid().ToString(), "MetaData/Types.arxml"));
                     catalog.Ablocks[0].Files[0].Value = workspace.File("host" + name + "/MetaData/Types.arxml");
                     AutomationExport export = new AutomationExport(targetSet, workspace.File("out/" + name + ".ctlg"));
-                    Assert.True(export.GenerateRequiredFiles() && export.Initialize(catalog, new Uri(workspace.File("out/" + name + ".ctlg")), "/Host/" + name, catalog.S) && export.SynchronizeExport());
+                    Assert.True(export.GenerateRequiredFiles() && export.Initialize(catalog, new Uri(workspace.File("out/" + name + ".ctlg")), "/Host/" + name, catalog.Uuid) && export.SynchronizeExport());
                 }
 
                 foreach (string name in new[] { "SwcA", "SwcB" })
@@ -158,7 +158,7 @@ namespace ContainerManager.Tests
                 document.ReadContainerSetXmlFile();
                 container = Assert.Single(((ContainerSetType)document.RootElement).Containers);
                 Assert.Equal("Cat", container.Name);
-                Assert.Equal(written.S, container.Uuid);
+                Assert.Equal(written.Uuid, container.Uuid);
                 Assert.False(AutomationHelper.AssociateContainerSetAndCatalog(workspace.File("none/None.cts"), "Cat.ctlg"));
             }
         }

@@ -34,7 +34,7 @@ namespace ContainerManager.Tests
                 Catalog catalog = set.Containers[0].Catalog;
                 Assert.Equal("A", catalog.ShortName.Value);
                 Assert.Equal("SWC", catalog.Category.Value);
-                Assert.Equal(Workspace.LocalUuid, catalog.S);
+                Assert.Equal(Workspace.LocalUuid, catalog.Uuid);
                 Assert.Equal(new[] { "A/a.arxml:AUTOSAR", "A/a.a2l:A2L" }, catalog.Ablocks.Single().Files.Select(f => f.Value + ":" + f.Type));
                 Assert.Equal(new[] { workspace.File("other/Other.cts") }, ContainerApiHelpers.GetAssociatedContainerSetFiles(written.XmlFile));
                 Assert.False(MessagePool.RootMessageContext.AnyWarning);

@@ -57,7 +57,7 @@ namespace ContainerManager.Tests
                 Catalog catalog = Workspace.Load(workspace.LocalCatalog);
                 catalog.Ablocks[0].Files.ForEach(f => f.Value = workspace.File("local/" + f.Value));
                 string targetCatalog = workspace.File("local/Exported/Swc1.ctlg");
-                Assert.True(dialog.Initialize(catalog, new Uri(targetCatalog), "/Host/Swc1", catalog.S));
+                Assert.True(dialog.Initialize(catalog, new Uri(targetCatalog), "/Host/Swc1", catalog.Uuid));
 
                 dialog.btnOK_Click(null, EventArgs.Empty);
 

@@ -55,7 +55,7 @@ namespace ContainerManager.Tests
         /// <summary>Writes a catalog with one a-block "MetaData" holding the given files (relative to the catalog), each of the category of its extension.</summary>
         public string WriteCatalog(string relative, string shortName, string uuid, params string[] files)
         {
-            Catalog catalog = new Catalog { S = uuid, ShortName = new ShortName { Value = shortName }, Category = new Category { Value = "SWC" }, Creator = "SystemDesk" };
+            Catalog catalog = new Catalog { Uuid = uuid, ShortName = new ShortName { Value = shortName }, Category = new Category { Value = "SWC" }, Creator = "SystemDesk" };
             Ablock ablock = new Ablock { ShortName = new ShortName { Value = "MetaData" } };
             foreach (string file in files)
             {
