@@ -1,14 +1,12 @@
 namespace torneTec.SystemDesk.ContainerManager.ContainerApi
 {
     /// <summary>
-    /// Side of a synchronization. The names ending in Side are the same sides.
+    /// Side of a synchronization.
     /// </summary>
     public enum SourceTargetChooser
     {
         Source = 0,
-        SourceSide = 0,
-        Target = 1,
-        TargetSide = 1
+        Target = 1
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ using System.IO;
 
 			CatalogSynchronizer catSynchronizer = this.Synchronizer as CatalogSynchronizer;
 
-			if(Side == SourceTargetChooser.SourceSide)
+			if(Side == SourceTargetChooser.Source)
 			{
 				if(catSynchronizer.SourceCatalog != null)
 				{
@@ -106,7 +106,7 @@ using System.IO;
 					SetImportExportModeValues(catSynchronizer);
 				}
 			}
-			else if(Side == SourceTargetChooser.TargetSide)
+			else if(Side == SourceTargetChooser.Target)
 			{
 				if((synchronizer as CatalogSynchronizer).TargetCatalog != null)
 				{
@@ -151,13 +151,13 @@ using System.IO;
 					e.StateImageIndex = NodeImageIndices.Empty_Node;
 					break;
 				case DiffStatusEnum.SourceCation:
-					e.StateImageIndex = 1;
+					e.StateImageIndex = NodeImageIndices.Container_Black;
 					break;
 				case DiffStatusEnum.BothSides:
 					e.StateImageIndex = NodeImageIndices.Container_RedBlue;
 					break;
 				case DiffStatusEnum.NotOnTarget:
-					if(Side == SourceTargetChooser.SourceSide)
+					if(Side == SourceTargetChooser.Source)
 					{
 						e.StateImageIndex = NodeImageIndices.Container_Blue;
 					}
@@ -165,7 +165,7 @@ using System.IO;
 						e.StateImageIndex = NodeImageIndices.Empty_Node;
 					break;
 				case DiffStatusEnum.NotOnSource:
-					if(Side == SourceTargetChooser.SourceSide)
+					if(Side == SourceTargetChooser.Source)
 					{
 						if((this.TreeList as ContainerManagerTreeList).ImportExportMode)
 							e.StateImageIndex = NodeImageIndices.Container_Blue;
@@ -186,7 +186,7 @@ using System.IO;
 
 			SourceTargetChooser chooser = this.Side;
 			if((this.TreeList as ContainerManagerTreeList).ImportExportMode)
-				chooser = SourceTargetChooser.TargetSide;
+				chooser = SourceTargetChooser.Target;
 
 			if(!IsEmpty)
 				if(!File.Exists(ContainerManagerHelper.GetFullPath(Synchronizer, chooser)))
@@ -200,7 +200,7 @@ using System.IO;
 				}
 				else
 				{
-					if(chooser == SourceTargetChooser.SourceSide && !Synchronizer.SourceIsWritable || chooser == SourceTargetChooser.TargetSide && !Synchronizer.TargetIsWritable)
+					if(chooser == SourceTargetChooser.Source && !Synchronizer.SourceIsWritable || chooser == SourceTargetChooser.Target && !Synchronizer.TargetIsWritable)
 					{
 						// Add Overlay to image for ReadOnly containers
 						ImageList imageList = (this.TreeList as ContainerManagerTreeList).StateImageList as ImageList;
@@ -218,8 +218,8 @@ using System.IO;
 		/// <param name="e"></param>
 		public override void contextMenu_BeforePopup(object sender, EventArgs e)
 		{
-			TreeListMenu licensMenu = sender as TreeListMenu;
-			TreeNodeBase node = licensMenu.Tag as TreeNodeBase;
+			TreeListMenu treeListMenu = sender as TreeListMenu;
+			TreeNodeBase node = treeListMenu.Tag as TreeNodeBase;
 
 			CatalogSynchronizer catSynchronizer = this.Synchronizer as CatalogSynchronizer;
 
@@ -238,27 +238,27 @@ using System.IO;
 				fileExist = true;
 			bool isWritableSide = false;
 			bool isWritableOtherSide = false;
-			if(this.Side == SourceTargetChooser.SourceSide)
+			if(this.Side == SourceTargetChooser.Source)
 			{
 				isWritableSide = catSynchronizer.SourceIsWritable;
 				isWritableOtherSide = catSynchronizer.TargetIsWritable;
 			}
-			else if(this.Side == SourceTargetChooser.TargetSide)
+			else if(this.Side == SourceTargetChooser.Target)
 			{
 				isWritableSide = catSynchronizer.TargetIsWritable;
 				isWritableOtherSide = catSynchronizer.SourceIsWritable;
 			}
 
 			bool synchUpwards = false;
-			if(this.Side == SourceTargetChooser.SourceSide && catSynchronizer.ContainerSynchronizer != null && catSynchronizer.ContainerSynchronizer.SourceIsWritable == true)
+			if(this.Side == SourceTargetChooser.Source && catSynchronizer.ContainerSynchronizer != null && catSynchronizer.ContainerSynchronizer.SourceIsWritable == true)
 				synchUpwards = true;
-			else if(this.Side == SourceTargetChooser.TargetSide && catSynchronizer.ContainerSynchronizer != null && catSynchronizer.ContainerSynchronizer.TargetIsWritable == true)
+			else if(this.Side == SourceTargetChooser.Target && catSynchronizer.ContainerSynchronizer != null && catSynchronizer.ContainerSynchronizer.TargetIsWritable == true)
 				synchUpwards = true;
 
 			switch(this.Side)
 			{
-				case SourceTargetChooser.SourceSide:
-					if(ContainerManagerHelper.ContainerSetIsVirtual(this.Synchronizer.Parent.Parent as ContainerSetSynchronizer, SourceTargetChooser.TargetSide) == false || (this.Synchronizer as CatalogSynchronizer).TargetCatalog != null)
+				case SourceTargetChooser.Source:
+					if(ContainerManagerHelper.ContainerSetIsVirtual(this.Synchronizer.Parent.Parent as ContainerSetSynchronizer, SourceTargetChooser.Target) == false || (this.Synchronizer as CatalogSynchronizer).TargetCatalog != null)
 					{
 						// Add synchronize and copy context entries
 						DevExpress.Utils.Menu.DXMenuItem menuSync = new DevExpress.Utils.Menu.DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Synchronize, this.Side));
@@ -278,8 +278,8 @@ using System.IO;
 					}
 					break;
 
-				case SourceTargetChooser.TargetSide:
-					if(ContainerManagerHelper.ContainerSetIsVirtual(this.Synchronizer.Parent.Parent as ContainerSetSynchronizer, SourceTargetChooser.SourceSide) == false || (this.Synchronizer as CatalogSynchronizer).SourceCatalog != null)
+				case SourceTargetChooser.Target:
+					if(ContainerManagerHelper.ContainerSetIsVirtual(this.Synchronizer.Parent.Parent as ContainerSetSynchronizer, SourceTargetChooser.Source) == false || (this.Synchronizer as CatalogSynchronizer).SourceCatalog != null)
 					{
 						// Add synchronize and copy context entries
 						DevExpress.Utils.Menu.DXMenuItem menuSync = new DevExpress.Utils.Menu.DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Synchronize, this.Side));
