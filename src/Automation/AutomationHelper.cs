@@ -1,5 +1,4 @@
 using System.IO;
-using System.Xml.Schema;
 using torneTec.SystemDesk.ContainerManager.ContainerApi;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.Foundation;
 using torneTec.SystemDesk.ContainerManager.ContainerApi.ContainerCatalog.V3;
@@ -55,7 +54,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
             {
                 ContainerSetXmlDocument xmlDocument = new ContainerSetXmlDocument(path);
 
-                xmlDocument.RootElement = CreateContainerSet() as IContainerSetRootElement;
+                xmlDocument.RootElement = CreateContainerSet();
 
                 xmlDocument.WriteXmlFile();
                 return true;
@@ -77,7 +76,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
             {
                 ContainerCatalogXmlDocument xmlDocument = new ContainerCatalogXmlDocument(path);
 
-                xmlDocument.RootElement = CreateNewCatalog(Path.GetFileNameWithoutExtension(path)) as ICatalogRootElement;
+                xmlDocument.RootElement = CreateNewCatalog(Path.GetFileNameWithoutExtension(path));
 
                 xmlDocument.WriteXmlFile();
                 return true;

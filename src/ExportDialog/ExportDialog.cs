@@ -776,7 +776,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog
         /// <param name="e">The <see cref="System.EventArgs" /> instance containing the event data.</param>
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            IHelpContext helpContext = HelpManager.CreateHelpContext(ContainerManagerHelper.GetHelpFilePath(), Convert.ToInt32(Properties.Resources.MainModuleNumber), Convert.ToInt32(Properties.Resources.SubModuleNumber), 872538114);
+            IHelpContext helpContext = HelpManager.CreateHelpContext(ContainerManagerHelper.GetHelpFilePath(), Convert.ToInt32(Properties.Resources.MainModuleNumber), Convert.ToInt32(Properties.Resources.SubModuleNumber), (int)HelpContextIDs.ExportDialog);
             helpContext?.Show();
         }
 

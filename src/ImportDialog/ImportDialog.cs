@@ -523,7 +523,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.ImportDialog
                 (ContainerManagerHelper.GetHelpFilePath(),
                 Convert.ToInt32(Properties.Resources.MainModuleNumber),
                 Convert.ToInt32(Properties.Resources.SubModuleNumber),
-                872538113);
+                (int)HelpContextIDs.ImportDialog);
             if (helpContext != null) helpContext.Show();
         }
 

@@ -85,7 +85,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
 			: base(id, owner)
 		{
 			this.StateImageIndex = NodeImageIndices.ContainerSetStandard;
-            ((DXMenuItem)this.ContextMenu).Tag = this;
+            this.ContextMenu.Tag = this;
 		}
 
 
@@ -144,7 +144,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
 		/// <returns>TreeNodeBase: created tree list node</returns>
 		public override TreeNodeBase CreateChildNode(ISynchronizer synchronizer, TreeNodeBase parent)
 		{
-			ContainerNode node = this.TreeList.AppendNode(null, (TreeListNode)parent, typeof(ContainerNode)) as ContainerNode;
+			ContainerNode node = this.TreeList.AppendNode(null, parent, typeof(ContainerNode)) as ContainerNode;
 			if (node != null)	{ node.Initialize(synchronizer); }
 			return node;
 		}
@@ -188,17 +188,17 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
 		public override void contextMenu_BeforePopup(object sender, EventArgs e)
 		{
             TreeListMenu menu = sender as TreeListMenu;
-            TreeNodeBase node = ((DXMenuItem)menu).Tag as TreeNodeBase;
+            TreeNodeBase node = menu.Tag as TreeNodeBase;
             ContainerSetSynchronizer sync = this.Synchronizer as ContainerSetSynchronizer;
 
             if (node != this)
 				return;
 
-            ((DXSubMenuItem)this.ContextMenu).Items.Clear();
+            this.ContextMenu.Items.Clear();
             if (this.Synchronizer.IsEmpty || this.IsEmpty)
             {
                 DXMenuItem item = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Open_ContainerSet));
-                ((DXSubMenuItem)this.ContextMenu).Items.Add(item);
+                this.ContextMenu.Items.Add(item);
                 return;
             }
 
@@ -223,8 +223,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
                     {
                         DXMenuItem item = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Synchronize, this.Side));
                         DXMenuItem customizedSyncItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Customized_Synchronize, this.Side));
-                        ((DXSubMenuItem)ContextMenu).Items.Add(item);
-                        ((DXSubMenuItem)ContextMenu).Items.Add(customizedSyncItem);
+                        ContextMenu.Items.Add(item);
+                        ContextMenu.Items.Add(customizedSyncItem);
                         if (!targetIsWritable)
                         {
                             item.Enabled = false;
@@ -237,8 +237,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
                     {
                         DXMenuItem item = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Synchronize, this.Side));
                         DXMenuItem customizedSyncItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Customized_Synchronize, this.Side));
-                        ((DXSubMenuItem)ContextMenu).Items.Add(item);
-                        ((DXSubMenuItem)ContextMenu).Items.Add(customizedSyncItem);
+                        ContextMenu.Items.Add(item);
+                        ContextMenu.Items.Add(customizedSyncItem);
                         if (!targetIsWritable)
                         {
                             item.Enabled = false;
@@ -250,13 +250,13 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
 
             DXMenuItem addContainerItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Add_Container));
             addContainerItem.BeginGroup = true;
-            ((DXSubMenuItem)ContextMenu).Items.Add(addContainerItem);
+            ContextMenu.Items.Add(addContainerItem);
 
             DXMenuItem addFromFileItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Add_Container_from_File));
-            ((DXSubMenuItem)ContextMenu).Items.Add(addFromFileItem);
+            ContextMenu.Items.Add(addFromFileItem);
 
             DXMenuItem renameItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Rename));
-            ((DXSubMenuItem)ContextMenu).Items.Add(renameItem);
+            ContextMenu.Items.Add(renameItem);
 
             string makeItem;
             if (sourceIsWritable)
@@ -268,18 +268,18 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
                 makeItem = ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Make_Writable);
             }
             DXMenuItem roItem = new DXMenuItem(makeItem);
-            ((DXSubMenuItem)ContextMenu).Items.Add(roItem);
+            ContextMenu.Items.Add(roItem);
 
             DXMenuItem openContainerSetItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Open_ContainerSet));
             openContainerSetItem.BeginGroup = true;
-            ((DXSubMenuItem)ContextMenu).Items.Add(openContainerSetItem);
+            ContextMenu.Items.Add(openContainerSetItem);
 
             DXMenuItem changeOwnerItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Change_Owner));
-            ((DXSubMenuItem)ContextMenu).Items.Add(changeOwnerItem);
+            ContextMenu.Items.Add(changeOwnerItem);
 
             DXMenuItem exploreItem = new DXMenuItem(ContainerManagerHelper.GetContextMenuCaption(ContextMenuCommands.Explorer));
             exploreItem.BeginGroup = true;
-            ((DXSubMenuItem)ContextMenu).Items.Add(exploreItem);
+            ContextMenu.Items.Add(exploreItem);
 
             if (!sourceIsWritable)
             {

@@ -549,7 +549,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
 
       if (File.Exists(file) || forceAdd)
       {
-        TreeListNode node = this.selectCatalogTreeList.AppendNode((object)null, parent);
+        TreeListNode node = this.selectCatalogTreeList.AppendNode(null, parent);
         node.SetValue("name", Path.GetFileName(file));
         node.SetValue("path", file);
         node.StateImageIndex = 1;
@@ -563,7 +563,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
     {
       if (File.Exists(file) || forceAdd)
       {
-        TreeListNode node = this.selectCatalogTreeList.AppendNode((object)null, parent);
+        TreeListNode node = this.selectCatalogTreeList.AppendNode(null, parent);
         node.SetValue("name", Path.GetFileName(file));
         node.SetValue("path", file);
         node.StateImageIndex = 0;
@@ -1041,7 +1041,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
           ContainerManagerHelper.GetHelpFilePath(), 
           Convert.ToInt32(Resources.MainModuleNumber), 
           Convert.ToInt32(Resources.SubModuleNumber), 
-          872538118);
+          (int)HelpContextIDs.SelectCatalogDialog);
       
       if (helpContext != null)
       {

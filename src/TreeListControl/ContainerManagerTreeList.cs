@@ -7,7 +7,6 @@ using DevExpress.XtraTreeList.Nodes;
 using torneTec.SystemDesk.ContainerManager.ContainerApi;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses;
 using torneTec.SystemDesk.ContainerManager.ContainerDialogs.Properties;
-using Enum = System.Enum;
 
 namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.TreeListControl
 {
