@@ -22,7 +22,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
         /// <summary>
         /// Target catalog file path.
         /// </summary>
-        private readonly string targetCalatogFilePath;
+        private readonly string targetCatalogFilePath;
 
         /// <summary>
         /// Catalog synchronizer of the source catalog.
@@ -79,7 +79,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
         public AutomationExport(string targetContainerSetPath, string targetCatalogFile)
         {
             this.targetContainerSetPath = targetContainerSetPath;
-            this.targetCalatogFilePath = targetCatalogFile;
+            this.targetCatalogFilePath = targetCatalogFile;
         }
 
         /// <summary>
@@ -116,12 +116,12 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
                 AutomationHelper.WriteNewContainerSetFile(this.targetContainerSetPath);
             }
 
-            if (!File.Exists(this.targetCalatogFilePath))
+            if (!File.Exists(this.targetCatalogFilePath))
             {
-                AutomationHelper.WriteNewCatalogFile(this.targetCalatogFilePath);
+                AutomationHelper.WriteNewCatalogFile(this.targetCatalogFilePath);
             }
 
-            if (!File.Exists(this.targetContainerSetPath) || !File.Exists(this.targetCalatogFilePath))
+            if (!File.Exists(this.targetContainerSetPath) || !File.Exists(this.targetCatalogFilePath))
             {
                 throw new Exception("Unable to create/access specified ContainerSet/Catalog files.");
             }
@@ -222,11 +222,11 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.Automation
             if (this.controller != null)
             {
                 this.controller.Synchronize();
-                string containerXMLFileName = this.controller.ContainerSetSynchronizer.SourceContainerSet.Containers[0].Name;
+                string containerName = this.controller.ContainerSetSynchronizer.SourceContainerSet.Containers[0].Name;
                 string guid = this.controller.ContainerSetSynchronizer.SourceContainerSet.Containers[0].Uuid;
                 ContainerApiHelpers.FindContainer(
                     this.controller.ContainerSetSynchronizer.TargetContainerSet,
-                    containerXMLFileName,
+                    containerName,
                     guid,
                     null,
                     null);

@@ -21,8 +21,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.HelperClasses
         {
             get
             {
-                string result = UriTools.GetAbsoluteFileName(Application.StartupPath, Properties.Settings.Default.ContainerManagerMsgresDirectory);
-                return result;
+                return UriTools.GetAbsoluteFileName(Application.StartupPath, Properties.Settings.Default.ContainerManagerMsgresDirectory);
             }
         }
 
@@ -30,9 +29,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.HelperClasses
         {
             get
             {
-                string result = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)
+                return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData)
                     + @"\dSPACE\" + Properties.Resources.ApplicationName + @"\";
-                return result;
             }
         }
 
@@ -407,14 +405,14 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.HelperClasses
                 isDuplicated = false;
                 foreach (ISynchronizer child in catSync.Children)
                 {
-                    AblockSynchronizer isolatedCatalogSynchronizer = (AblockSynchronizer)child;
+                    AblockSynchronizer ablockSynchronizer = (AblockSynchronizer)child;
 
                     switch (side)
                     {
                         case SourceTargetChooser.Source:
-                            if (isolatedCatalogSynchronizer.SourceAblock != null)
+                            if (ablockSynchronizer.SourceAblock != null)
                             {
-                                if (isolatedCatalogSynchronizer.SourceAblock.ShortName.Value == name)
+                                if (ablockSynchronizer.SourceAblock.ShortName.Value == name)
                                 {
                                     name = Properties.Resources.DefaultABlockName + i;
                                     ++i;
@@ -423,9 +421,9 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.HelperClasses
                             }
                             break;
                         case SourceTargetChooser.Target:
-                            if (isolatedCatalogSynchronizer.TargetAblock != null)
+                            if (ablockSynchronizer.TargetAblock != null)
                             {
-                                if (isolatedCatalogSynchronizer.TargetAblock.ShortName.Value == name)
+                                if (ablockSynchronizer.TargetAblock.ShortName.Value == name)
                                 {
                                     name = Properties.Resources.DefaultABlockName + i;
                                     ++i;
