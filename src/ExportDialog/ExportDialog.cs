@@ -584,6 +584,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.ExportDialog
                 this.comboBoxEdit.Text = catalogUri.OriginalString;
             }
 
+            this.cBxAutosarVersion.Items.Clear();
             this.cBxAutosarVersion.Items.AddRange(WorkflowManager.SupportedAutosarVersions);
             this.cBxAutosarVersion.SelectedItem = WorkflowManager.DefaultAutosarVersion;
             if (WorkflowManager.ApplicationName == "TargetLink")

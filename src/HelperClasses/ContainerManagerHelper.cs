@@ -275,10 +275,12 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.HelperClasses
                                imageAttributes);
 
             graphics.Dispose();
+            imageAttributes.Dispose();
 
             graphicsNew.DrawImage(bmpDynamicOverlayImage, new Rectangle(overlayPoint.X, overlayPoint.Y, bmpToOverlay.Width, bmpToOverlay.Height), rectangle, GraphicsUnit.Pixel);
 
             graphicsNew.Dispose();
+            bmpDynamicOverlayImage.Dispose();
             return bmpNew;
         }
 

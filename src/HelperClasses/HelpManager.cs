@@ -243,8 +243,8 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.HelperClasses
             }
             catch (ArgumentException)
             {
-                var messageTitle = string.Format(Resources.CannotOpenHelpFileTitle, helpFilePath);
-                MessageBox.Show(messageTitle, "CannotOpenHelpFile");
+                var messageText = string.Format(Resources.CannotOpenHelpFileMessageText, helpFilePath);
+                MessageBox.Show(messageText, Resources.CannotOpenHelpFileTitle);
             }
         }
 

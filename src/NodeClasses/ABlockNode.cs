@@ -160,6 +160,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
                 Image image = ContainerManagerHelper.CreateOverlayBitmap(imageList.Images[e.StateImageIndex], Resources.locked_overlay);
                 e.StateImageIndex = -1;
                 e.Graphics.DrawImage(image, e.Bounds);
+                image.Dispose();
             }
         }
 

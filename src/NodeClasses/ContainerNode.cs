@@ -197,6 +197,7 @@ using System.IO;
 					e.StateImageIndex = -1;
 
 					e.Graphics.DrawImage(deletedImage, e.Bounds);
+					deletedImage.Dispose();
 				}
 				else
 				{
@@ -207,6 +208,7 @@ using System.IO;
 						Image readonlyImage = ContainerManagerHelper.CreateOverlayBitmap(imageList.Images[e.StateImageIndex], Resources.locked_overlay, 0);
 						e.StateImageIndex = -1;
 						e.Graphics.DrawImage(readonlyImage, e.Bounds);
+						readonlyImage.Dispose();
 					}
 				}
 		}

@@ -330,6 +330,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
 					Image image = ContainerManagerHelper.CreateOverlayBitmap(images.Images[e.StateImageIndex], Resources.locked_overlay, 0);
 					e.StateImageIndex = -1;
 					e.Graphics.DrawImage(image, e.Bounds);
+					image.Dispose();
 				}
 			}
 		}

@@ -263,6 +263,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
                     Image image = ContainerManagerHelper.CreateOverlayBitmap(imageList.Images[e.StateImageIndex], Resources.deleted_overlay);
                     e.StateImageIndex = -1;
                     e.Graphics.DrawImage(image, e.Bounds);
+                    image.Dispose();
                 }
                 else if ((side == SourceTargetChooser.Source && !this.Synchronizer.SourceIsWritable)
                     || (side == SourceTargetChooser.Target && !this.Synchronizer.TargetIsWritable))
@@ -271,6 +272,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.NodeClasses
                     Image image = ContainerManagerHelper.CreateOverlayBitmap(imageList.Images[e.StateImageIndex], Resources.locked_overlay);
                     e.StateImageIndex = -1;
                     e.Graphics.DrawImage(image, e.Bounds);
+                    image.Dispose();
                 }
             }
         }

@@ -522,12 +522,12 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
       TreeListNode childNode = GetChildNode(file, parent);      
       if (childNode==null)
       {        
-        if (Path.GetExtension(file) == ".cts")
+        if (string.Equals(Path.GetExtension(file), ".cts", StringComparison.OrdinalIgnoreCase))
         {
           return AddContainerSet(file, parent, forceAdd);
         }
 
-        if (Path.GetExtension(file) == ".ctlg")
+        if (string.Equals(Path.GetExtension(file), ".ctlg", StringComparison.OrdinalIgnoreCase))
         {
           return AddCatalog(file, parent, forceAdd);
         }
@@ -715,13 +715,14 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
 
     private bool CheckShortName(string path, TreeListNode node)
     {
-        if (Path.GetExtension(this.GetPathValue(node)) == ".ctlg" && Path.GetExtension(path) == ".ctlg")
+        if (string.Equals(Path.GetExtension(this.GetPathValue(node)), ".ctlg", StringComparison.OrdinalIgnoreCase) && string.Equals(Path.GetExtension(path), ".ctlg", StringComparison.OrdinalIgnoreCase))
         {
             CatalogSynchronizer source = new CatalogSynchronizer(null);
             source.SourceCatalogXmlDocument.XmlFile = this.GetPathValue(node);
             source.SourceCatalogXmlDocument.LoadXmlFile();
             if (MessagePool.CurrentContext.AnyError)
             {
+                MessagePool.Clear();
                 return false;
             }
             MessagePool.Clear();
@@ -731,6 +732,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
             target.SourceCatalogXmlDocument.LoadXmlFile();
             if (MessagePool.CurrentContext.AnyError)
             {
+                MessagePool.Clear();
                 return false;
             }
             MessagePool.Clear();
@@ -787,7 +789,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
 
     private void GetCheckedCatalogNode(TreeListNode node)
     {
-      if (node.Checked && Path.GetExtension(this.GetPathValue(node)) == ".ctlg")
+      if (node.Checked && Path.GetExtension(this.GetPathValue(node)).ToLower() == ".ctlg")
       {
         this.selectedCatalogNode = node;
       }
@@ -795,7 +797,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
 
     private void GetCheckedContainerSetNode(TreeListNode node)
     {
-      if (node.Checked && Path.GetExtension(this.GetPathValue(node)) == ".cts")
+      if (node.Checked && Path.GetExtension(this.GetPathValue(node)).ToLower() == ".cts")
       {
         this.selectedContainerSetNode = node;
       }
@@ -845,7 +847,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerDialogs.SelectCatalogDia
     {
       if (!string.IsNullOrEmpty(this.GetPathValue(e.Node)))
       {
-        string extension = Path.GetExtension(this.GetPathValue(e.Node));
+        string extension = Path.GetExtension(this.GetPathValue(e.Node)).ToLower();
         if (extension == ".ctlg")
         {
           CatalogNodeChecked(e.Node);
