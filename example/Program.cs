@@ -56,9 +56,9 @@ namespace ContainerDialogsExample
                     {
                         dialog.OnErrorInMessagePoolOccured += (s, e) => Console.WriteLine("error in message pool");
                         Catalog catalog = LoadHostCatalog(Arg(2));
-                        bool initialized = args.Length > 3
+                        bool initialized = catalog != null && (args.Length > 3
                             ? dialog.Initialize(catalog, new Uri(Arg(3)), "/Host/" + catalog.ShortName.Value, catalog.Uuid)
-                            : dialog.Initialize(catalog, "/Host/" + catalog.ShortName.Value, catalog.Uuid);
+                            : dialog.Initialize(catalog, "/Host/" + catalog.ShortName.Value, catalog.Uuid));
                         Console.WriteLine("initialized: " + initialized);
                         Console.WriteLine("result: " + dialog.ShowDialog());
                         Print("target catalog", dialog.CatalogUri == null ? null : dialog.CatalogUri.LocalPath);
