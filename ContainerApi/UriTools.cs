@@ -18,7 +18,7 @@ namespace torneTec.SystemDesk.ContainerManager.ContainerApi
                 return fileName;
             }
 
-            fileName = fileName.Replace(Path.AltDirectorySeparatorChar == '\\' ? '/' : '\\', Path.DirectorySeparatorChar);
+            fileName = fileName.Replace(Path.DirectorySeparatorChar == '\\' ? '/' : '\\', Path.DirectorySeparatorChar);
             if (Path.IsPathRooted(fileName))
             {
                 return Path.GetFullPath(fileName);
